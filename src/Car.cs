@@ -1,4 +1,5 @@
 using UnityEngine;
+using EC;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -102,7 +103,7 @@ public class Car : MonoBehaviour {
 	/// </summary>
 	void OnDestroy(){
 
-		if (playerType == PlayerType.Player) {
+		if (playerType == PlayerType.enPlayer) {
 			PlayerCar tempCar = GetComponent<PlayerCar>();
 			Balance.inst.addContinueKillNum( tempCar.playerID, tempCar.killNum );
 		}
@@ -278,7 +279,7 @@ public class Car : MonoBehaviour {
 		// Destroy takes effect at the end of the frame, so the lines below still run this frame.
 		Destroy(gameObject);
 
-		if (playerType == PlayerType.Player) {
+		if (playerType == PlayerType.enPlayer) {
 			PlayerCar tempCar = GetComponent<PlayerCar>();
 			carIndex = tempCar.carIndex;
 		}
@@ -295,7 +296,7 @@ public class Car : MonoBehaviour {
 				GameMgr.inst.addScore(balancePlayer[i]);
 			}
 			balancePlayer.Clear();
-			if(playerType == PlayerType.Player){
+			if(playerType == PlayerType.enPlayer){
 				GameMgr.inst.spawnPlayer();
 			}
 			else{
@@ -339,7 +340,7 @@ public class Car : MonoBehaviour {
 			//交换速度
 
 			Car echo0 = GetComponent<Car>();
-			if(playerType == PlayerType.Player){
+			if(playerType == PlayerType.enPlayer){
 				echo0 = GetComponent<PlayerCar>();
 			}
 			// hasExchangeSpeed is set on both cars, so when both receive the same contact only the
@@ -347,7 +348,7 @@ public class Car : MonoBehaviour {
 			if(!echo0.hasExchangeSpeed){
 				echo0.hasExchangeSpeed = true;
 				Car echo = collision.gameObject.GetComponent<Car>();
-				if(echo.playerType == PlayerType.Player){
+				if(echo.playerType == PlayerType.enPlayer){
 					echo = collision.gameObject.GetComponent<PlayerCar>();
 				}
 				echo.hasExchangeSpeed = true;
@@ -390,7 +391,7 @@ public class Car : MonoBehaviour {
 					rigid.velocity = unit2 * tempSpeed;
 				}
 			}
-			if(playerType == PlayerType.Player){
+			if(playerType == PlayerType.enPlayer){
 				float tempSpeed = rigid.velocity.magnitude;
 				if(tempSpeed > minShakeSpeed){
 					ShakeCamera.inst.shakeCamera();
@@ -455,12 +456,12 @@ public class Car : MonoBehaviour {
 		if (isEnemy( collision )) {
 			//离开时交换速度完成
 			Car echo0 = GetComponent<Car>();
-			if(playerType == PlayerType.Player){
+			if(playerType == PlayerType.enPlayer){
 				echo0 = GetComponent<PlayerCar>();
 			}
 			echo0.hasExchangeSpeed = false;
 			Car echo = collision.gameObject.GetComponent<Car>();
-			if(echo.playerType == PlayerType.Player){
+			if(echo.playerType == PlayerType.enPlayer){
 				echo = collision.gameObject.GetComponent<PlayerCar>();
 			}
 			echo.hasExchangeSpeed = false;
@@ -525,7 +526,7 @@ public class Car : MonoBehaviour {
 				balancePlayer.Add(temp.Key);
 				Balance.inst.addKillNum(temp.Key);
 				int self = playerID;
-				if(playerType == PlayerType.Player){
+				if(playerType == PlayerType.enPlayer){
 					PlayerCar tempCar = GetComponent<PlayerCar>();
 					self = tempCar.playerID;
 				}
@@ -549,7 +550,7 @@ public class Car : MonoBehaviour {
 				}
 			}
 		}
-		if (playerType == PlayerType.Player) {
+		if (playerType == PlayerType.enPlayer) {
 			PlaySound.playNormalSound(SoundName.DieSound);
 		}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EC;
 using System.Collections.Generic;
 using DG.Tweening;
 /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EC;
 using System.Collections;
 using System.Xml;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EC;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EC;
 
 /// <summary>
 /// 玩家车辆
