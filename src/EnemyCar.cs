@@ -97,10 +97,10 @@ public class EnemyCar : Car
 
     private void handleAIImp(AICarParam aiConfig)
     {
-        // The int overload excludes the maximum, so this yields 1..99. The probabilities stack as
-        // bands: left 20 and right 20 give left 2..20 and right 21..40.
-        int random = Random.Range(1, 100);
-        if (random > 1 && random <= aiConfig.carleftProbability)
+        // The int overload excludes the maximum, so this yields 1..100. The probabilities stack as
+        // bands: left 20 and right 20 give left 1..20 and right 21..40.
+        int random = Random.Range(1, 101);
+        if (random >= 1 && random <= aiConfig.carleftProbability)
         {            
             rotateCar(aiConfig.carLeftAngle,rotHeadDuration);
             // Head code 2 goes with left turns and 1 with right turns, matching GameController.
@@ -122,7 +122,7 @@ public class EnemyCar : Car
         {
             sprint();
         }
-        else if (random > aiConfig.carleftProbability + aiConfig.carrightProbability + aiConfig.carthroughProbability + aiConfig.carTracePlayerProbability && random <= aiConfig.carleftProbability + aiConfig.carrightProbability + aiConfig.carthroughProbability + aiConfig.carsprintProbability + aiConfig.carTraceSpawnProbability)
+        else if (random > aiConfig.carleftProbability + aiConfig.carrightProbability + aiConfig.carthroughProbability + aiConfig.carsprintProbability && random <= aiConfig.carleftProbability + aiConfig.carrightProbability + aiConfig.carthroughProbability + aiConfig.carsprintProbability + aiConfig.carTracePlayerProbability)
         {
             if (playerCar != null)
             {

@@ -239,7 +239,7 @@ public class GameMgr : MonoBehaviour {
 
 
 		//设置ai的属性
-		int configID = Random.Range(1,aiConfigDict.Count);
+		int configID = Random.Range(1,aiConfigDict.Count + 1);
 		enemyCar.groupAiConfig = aiConfigDict[configID];
 		enemyCar.playerID = playerSeedID+i;
 		enemyCar.carIndex = carIndex;
@@ -409,7 +409,7 @@ public class GameMgr : MonoBehaviour {
 		EnemyCar enemyCar = new_go.GetComponent<EnemyCar>() as EnemyCar;
 
 		//随机产生ai 的列表
-		int configID = Random.Range(1,aiConfigDict.Count);
+		int configID = Random.Range(1,aiConfigDict.Count + 1);
 		enemyCar.groupAiConfig = aiConfigDict[configID];
 		enemyCar.playerID = id; //这个id由外面提供对应的就是一个敌车的id。
 		enemyCar.carIndex = carIndex;

@@ -49,9 +49,9 @@ public class Global : MonoBehaviour {
 
 		randomNameList.Clear();
 
-		// The int upper bound is exclusive, so the start never lands on the last name. The list is
+		// The int upper bound is exclusive, so any name can start the list. The list is
 		// filled up from the front to at least 8 names, so 8 names are needed to avoid duplicates.
-		int randomBeginIndex = Random.Range(0,namesList.Count - 1);
+		int randomBeginIndex = Random.Range(0,namesList.Count);
 		for(int i=randomBeginIndex; i < namesList.Count ; i++)
 		{
 			randomNameList.Add(namesList[i]);

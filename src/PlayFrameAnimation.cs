@@ -16,7 +16,7 @@ public class FrameAnimation
 
 
 	/// <summary>
-	/// When looping, the index wraps back at length-1, so the last frame is never shown. Without
+	/// When looping, the index wraps back to 0 after the last frame. Without
 	/// looping it holds at length-1.
 	/// </summary>
 	public int getCurrentIndex(int length)
@@ -32,7 +32,7 @@ public class FrameAnimation
 		if(time >= 1/fps){
 			currentIndex ++ ;
 			time = 0;
-			if(currentIndex >= length-1 && loop)
+			if(currentIndex >= length && loop)
 			{
 				currentIndex = 0;
 			}
