@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             foreach (var list in new IList[] { roots, destroyQueue, timedDestroys, coroutines, Errors, Gui }) list.Clear();
             Assets.Clear(); Scenes.Clear(); Layers.Clear(); Keys.Clear();
-            time = fixedClock = 0; frame = 0; pendingScene = null; Scene = null; Stick = null; tap = null; MakingPrefabs = false;
+            time = fixedClock = 0; frame = 0; Screen.width = 720; Screen.height = 1280; pendingScene = null; Scene = null; Stick = null; tap = null; MakingPrefabs = false;
             Physics2D.contacts.Clear();
             DG.Tweening.DOTweenShortcuts.tweens.Clear();
             EasyJoystick.Reset();
