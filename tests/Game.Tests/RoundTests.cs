@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DG.Tweening;
+using EC;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RoundTests : Play
+{
+	public RoundTests() => StartRound();
+
+	static EnemyCar Enemy(int id) => (EnemyCar)GameMgr.inst.getCar(id);
+
+	[Fact]
+	public void EightCarsStartAtFreeSpawnPointsWithHalosNamesAndAiConfigs()
+	{
+		Car[] cars = Enumerable.Range(10000, 8).Select(GameMgr.inst.getCar).ToArray();
+		Assert.IsType<PlayerCar>(cars[0]);
+		var spawns = Enumerable.Range(1, 8).Select(i => (Vector2)GameObject.Find("spawnEnemyPoint" + i).transform.position).ToList();
+		Assert.Equal(8, cars.Select(c => (Vector2)c.transform.position).Distinct().Count(p => spawns.Contains(p)));
+		Assert.All(cars, c => Assert.NotNull(c.transform.FindChild("halo")));
+		Assert.Equal(Enumerable.Range(0, 8).Select(i => Global.inst.randomNameList[i]), cars.Select(c => c.carName));
+		Assert.All(cars.Skip(1), c => Assert.Equal(5, ((EnemyCar)c).groupAiConfig.paramDict.Count));
+		Assert.NotNull(GameObject.Find("BattleBackGropundSound(Clone)"));
+	}
+
+	[Fact]
+	public void TheHaloHoldsTheCarStillWhileTheHudCountsDownThenSpeedRampsToTheCap()
+	{
+		PlayerCar car = Player;
+		Vector3 start = car.transform.position;
+		Image count = Hud("numImg").GetComponent<Image>();
+		var shown = new List<string>();
+		var speeds = new List<float>();
+		while (Time.time < 5)
+		{
+			string now = count.IsActive() ? count.sprite.name : "hidden";
+			if (shown.LastOrDefault() != now) shown.Add(now);
+			if (car.transform.FindChild("halo") != null) Assert.Equal(start, car.transform.position);
+			else speeds.Add(Speed(car));
+			Engine.Frame();
+		}
+		Assert.Equal(new[] { "text_jishi_03", "text_jishi_02", "text_jishi_01", "text_jishi_go", "hidden" }, shown);
+		Assert.True(speeds[10] < speeds[40] && speeds[40] < speeds[70]);
+		Assert.InRange(speeds.Last(), car.maxSpeed, car.maxSpeed + car.force * 0.02f);
+	}
+
+	[Fact]
+	public void AnAiCarActsFromTheBandOfWhatItsProbeMeets()
+	{
+		EnemyCar car = Enemy(10001);
+		AICarParam Turn(int distance, float left, float angle) =>
+			new AICarParam { carDistance = distance, carleftProbability = left, carLeftAngle = angle, carthroughProbability = 100 - left };
+		var straight = new List<AICarParam> { Turn(0, 0, 0), Turn(0, 0, 0), Turn(0, 0, 0) };
+		car.groupAiConfig = new GroupAIConfig { paramDict = new Dictionary<int, List<AICarParam>> {
+			[1] = new List<AICarParam> { Turn(4, 100, 90), Turn(4, 100, 180), Turn(0, 0, 0) }, [2] = straight, [3] = straight, [4] = straight, [5] = straight } };
+		Only(new Car[] { car }, 6, 0, 270);
+		Engine.Run(2.5f);
+		Assert.Equal(0, Heading(car), 1);
+		car.transform.position = new Vector3(0, 13, -3);
+		Engine.Run(2.5f);
+		Assert.Equal(180, Heading(car), 1);
+	}
+
+	[Fact]
+	public void EachAiBandIsAsWideAsItsShare()
+	{
+		EnemyCar car = Enemy(10001);
+		Only(new Car[] { car, Player }, 0, 0, 0, 10, 0, 0);
+		car.sprintCD = 0;
+		var config = new AICarParam { carleftProbability = 10, carLeftAngle = 10, carrightProbability = 20, carRightAngle = 20,
+			carthroughProbability = 30, carsprintProbability = 15, carTracePlayerProbability = 15, carTraceSpawnProbability = 10, carSpawnIndex = 1 };
+		MethodInfo decide = typeof(EnemyCar).GetMethod("handleAIImp", BindingFlags.NonPublic | BindingFlags.Instance);
+		var bands = new Dictionary<string, int>();
+		for (int roll = 1; roll <= 100; roll++)
+		{
+			int seed = Enumerable.Range(0, 100000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(1, 101) == roll; });
+			UnityEngine.Random.InitState(seed);
+			car.transform.eulerAngles = Vector3.zero;
+			car.isSprint = false;
+			decide.Invoke(car, new object[] { config });
+			car.transform.DOKill(true);
+			float h = (float)System.Math.Round(Heading(car));
+			string band = h == 10 ? "left" : h == 340 ? "right" : h == 270 ? "player" : h == 149 ? "spawn" : car.isSprint ? "sprint" : "straight";
+			bands[band] = bands.GetValueOrDefault(band) + 1;
+		}
+		Assert.Equal(new[] { 10, 20, 30, 15, 15, 10 }, new[] { "left", "right", "straight", "sprint", "player", "spawn" }.Select(b => bands.GetValueOrDefault(b)));
+	}
+
+	[Fact]
+	public void EveryAiRecordIsUsed()
+	{
+		var used = new HashSet<Dictionary<int, List<AICarParam>>>();
+		for (int i = 0; i < 30; i++)
+		{
+			GameMgr.inst.spawnEnemy(10001);
+			used.Add(Enemy(10001).groupAiConfig.paramDict);
+		}
+		Assert.Equal(3, used.Count);
+	}
+}
