@@ -43,13 +43,13 @@ public abstract class Play : IDisposable
 	protected static float Heading(Component car) => car.transform.eulerAngles.z;
 	protected static float Head(Component car) => car.transform.FindChild("head").localEulerAngles.z;
 
-	/// <summary>Leaves only the given cars in the arena, after their halos have gone, at the given
-	/// places: x, y and heading for each.</summary>
+	/// <summary>Leaves only the given cars in the arena and, once their halos have gone and sprint is
+	/// ready, puts them at the given places: x, y and heading for each.</summary>
 	protected static void Only(Car[] cars, params float[] places)
 	{
-		Engine.Run(4);
-		foreach (Car other in GameMgr.inst.carDict.Values.Where(c => c != null && !cars.Contains(c)))
+		foreach (Car other in GameMgr.inst.carDict.Values.Where(c => !cars.Contains(c)))
 			UnityEngine.Object.Destroy(other.gameObject);
+		Engine.Run(5.1f);
 		for (int i = 0; i < cars.Length; i++)
 		{
 			cars[i].transform.position = new Vector3(places[3 * i], places[3 * i + 1], -3);

@@ -100,4 +100,80 @@ public class RoundTests : Play
 		}
 		Assert.Equal(3, used.Count);
 	}
+
+	[Fact]
+	public void CarsTradeSpeedAHardHitDizzies_WallsBounce_AndThePlayersHitsSoundAndShake()
+	{
+		PlayerCar player = Player;
+		EnemyCar enemy = Enemy(10001);
+		Only(new Car[] { player, enemy }, 0, 0, 270, 2.5f, 0, 90);
+		enemy.sprint();
+		Engine.Run(0.2f);
+		Assert.True(Velocity(player).x < -4 && Velocity(enemy).x > 0);
+		Assert.NotNull(player.transform.FindChild("xuanyun(Clone)"));
+		Assert.Null(enemy.transform.FindChild("xuanyun(Clone)"));
+		Assert.True(Exists("CarCollisionSound(Clone)"));
+		Transform camera = Camera.main.transform;
+		Assert.NotEqual(new Vector2(Mathf.Clamp(player.transform.position.x, -6, 6), 0), new Vector2(camera.position.x, camera.position.y));
+
+		Engine.Run(2);
+		player.transform.position = new Vector3(-5, 16.5f, -3);
+		player.transform.eulerAngles = Vector3.zero;
+		player.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 2);
+		Engine.Run(0.3f);
+		Assert.True(Velocity(player).y < 0);
+		Assert.Equal("play", GameObject.Find("WallTop").GetComponent<Animator>().state);
+		Assert.True(Exists("WallCollisionSound(Clone)"));
+	}
+
+	[Fact]
+	public void DrivingOffAloneIsASelfOut_TheNameFades_TheCarDiesAndRespawns()
+	{
+		PlayerCar car = Player;
+		Only(new Car[] { car }, 10, 0, 270);
+		Engine.Run(1.5f);
+		Assert.Equal(1, Balance.inst.suicideKillDict[10000]);
+		Assert.True(Exists("DieSound(Clone)"));
+		Assert.NotNull(car.transform.FindChild("DieEffect(Clone)"));
+		Assert.InRange(Engine.Gui.Single(l => l.text == car.carName).color.a, 0.01f, 0.9f);
+		Engine.Run(2);
+		Assert.Equal(0, Engine.Gui.Single(l => l.text == car.carName).color.a);
+		Assert.Equal("DieTexture_03", car.transform.FindChild("DieEffect(Clone)").GetComponent<SpriteRenderer>().sprite.name);
+		Engine.Run(2);
+		Assert.True(car == null);
+		Engine.Run(5);
+		Assert.NotNull(Player.transform.FindChild("halo"));
+		Assert.All(GameMgr.inst.playerScoreRank, r => Assert.Equal(0, r.score));
+	}
+
+	[Fact]
+	public void APushOffCreditsTheAttacker()
+	{
+		PlayerCar player = Player;
+		EnemyCar enemy = Enemy(10002);
+		Only(new Car[] { player, enemy }, 10.2f, 0, 270, 11.5f, 0, 270);
+		player.sprint();
+		Engine.Run(1);
+		Assert.Equal(1, player.killNum);
+		Assert.Equal(new ScoreRank { playerID = 10000, score = 1 }, Balance.inst.carKillScore[0]);
+		Assert.Equal(player.carName, Honors.inst.honors.Single().honorObj.transform.FindChild("KillName").GetComponent<Text>().text);
+		Assert.NotNull(Hud("KillParent/Kill_1(Clone)"));
+		Assert.True(Exists("ScoreSound(Clone)"));
+		Engine.Run(3);
+		Assert.Equal(new ScoreRank { playerID = 10000, score = 1 }, GameMgr.inst.playerScoreRank[0]);
+		Assert.Equal(0, Balance.inst.suicideKillDict[10002]);
+	}
+
+	[Fact]
+	public void TheCameraFollowsThePlayerWithinItsBorders()
+	{
+		PlayerCar player = Player;
+		Only(new Car[] { player }, 3, 2, 0);
+		Transform camera = Camera.main.transform;
+		Assert.Equal(player.transform.position.x, camera.position.x);
+		Assert.Equal(player.transform.position.y, camera.position.y);
+		player.transform.position = new Vector3(11, 17, -3);
+		Engine.Frame();
+		Assert.Equal(new Vector2(6, 8), (Vector2)camera.position);
+	}
 }
