@@ -32,10 +32,10 @@ while ((line = Console.ReadLine()) != null)
 				KeyCode key = Enum.Parse<KeyCode>(w[1]);
 				if (w[2] == "down") Engine.Keys.Add(key); else Engine.Keys.Remove(key);
 				break;
-			case "click": Engine.Click(rest); Engine.Frame(); break;
-			case "press": Engine.Pointer(rest, "down"); Engine.Frame(); break;
-			case "release": Engine.Pointer(rest, "up"); Engine.Frame(); break;
-			case "enter": case "exit": Engine.Pointer(rest, w[0]); Engine.Frame(); break;
+			case "click": Engine.Click(rest); Step(); break;
+			case "press": Engine.Pointer(rest, "down"); Step(); break;
+			case "release": Engine.Pointer(rest, "up"); Step(); break;
+			case "enter": case "exit": Engine.Pointer(rest, w[0]); Step(); break;
 			case "stick": Engine.Stick = w[1] == "off" ? null : new Vector2(float.Parse(w[1]), float.Parse(w[2])); break;
 			case "tap": Engine.Tap(float.Parse(w[1]), float.Parse(w[2])); break;
 			case "pause": Engine.Pause(true); break;
@@ -52,6 +52,14 @@ while ((line = Console.ReadLine()) != null)
 }
 Engine.Quit();
 return 0;
+
+// One frame after an input; when it swapped the scene, the new scene's first frame too.
+static void Step()
+{
+	string scene = Engine.Scene;
+	Engine.Frame();
+	if (Engine.Scene != scene) Engine.Frame();
+}
 
 // Prints the screen as text: active Texts and Images, the cars, sounds, and what OnGUI drew.
 static void Show()
