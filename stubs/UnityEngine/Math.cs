@@ -11,7 +11,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
@@ -25,7 +24,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -102,6 +100,7 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.inFixed ? Engine.FixedTime : Engine.FrameTime;
+        public static float fixedDeltaTime => Engine.FixedTime;
     }
 
     public enum KeyCode { LeftArrow, RightArrow, UpArrow }

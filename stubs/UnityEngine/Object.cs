@@ -24,18 +24,18 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original, null);
-            Transform t = ((GameObject)(Object)copy).transform;
-            t.position = position;
-            t.eulerAngles = rotation.euler;
-            return copy;
-        }
-        /// <summary>Copies the object with its children and components, then wakes the copy.</summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Copy(original, null, position, rotation.euler);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Copy(original, parent, null, null);
+
+        /// <summary>Copies the object with its children and components, places it, then wakes the copy.</summary>
+        static T Copy<T>(T original, Transform parent, Vector3? position, Vector3? euler) where T : Object
         {
             GameObject copy = ((GameObject)(Object)original).Copy(parent, "(Clone)");
+            if (position != null)
+            {
+                copy.transform.position = position.Value;
+                copy.transform.eulerAngles = euler.Value;
+            }
             Engine.Wake(copy);
             return (T)(Object)copy;
         }
@@ -250,7 +250,11 @@ namespace UnityEngine
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             return file == null ? null : new TextAsset(File.ReadAllText(file));
         }
-        public static Object Load(string path, Type type) => type.IsInstanceOfType(Load(path)) ? Load(path) : null;
+        public static Object Load(string path, Type type)
+        {
+            Object asset = Load(path);
+            return type.IsInstanceOfType(asset) ? asset : null;
+        }
         public static T Load<T>(string path) where T : Object => Load(path) as T;
         public static T[] LoadAll<T>(string folder) where T : Object =>
             Engine.Assets.Where(a => a.Key.StartsWith(folder + "/") && a.Value is T).OrderBy(a => a.Key).Select(a => (T)a.Value).ToArray();

@@ -44,7 +44,7 @@ public class RoundTests : Play
 		}
 		Assert.Equal(new[] { "text_jishi_03", "text_jishi_02", "text_jishi_01", "text_jishi_go", "hidden" }, shown);
 		Assert.True(speeds[10] < speeds[40] && speeds[40] < speeds[70]);
-		Assert.InRange(speeds.Last(), car.maxSpeed, car.maxSpeed + car.force * 0.02f);
+		Assert.InRange(speeds.Last(), car.maxSpeed, car.maxSpeed + car.force * Time.fixedDeltaTime);
 	}
 
 	[Fact]
