@@ -32,9 +32,8 @@ namespace UnityEngine
         internal static readonly List<(GameObject obj, double at)> timedDestroys = new List<(GameObject, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static double time, fixedClock;
-        internal static bool inFixed;
+        internal static bool inFixed, loading;
         internal static int frame;
-        internal static bool loading;
         internal static string pendingScene;
         internal static Vector2? tap;
         static List<(string, Rect, string, Color)> drawing = new List<(string, Rect, string, Color)>();
@@ -45,14 +44,20 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public IEnumerator routine;
             public double resumeAt;
-            public int afterFrame = int.MaxValue;
+            public int frame;
         }
 
         public static void Reset()
         {
             foreach (var list in new IList[] { roots, destroyQueue, timedDestroys, coroutines, Errors, Gui }) list.Clear();
             Assets.Clear(); Scenes.Clear(); Layers.Clear(); Keys.Clear();
-            time = fixedClock = 0; frame = 0; Screen.width = 720; Screen.height = 1280; pendingScene = null; Scene = null; Stick = null; tap = null; MakingPrefabs = false;
+            time = fixedClock = 0;
+            frame = 0;
+            Screen.width = 720;
+            Screen.height = 1280;
+            pendingScene = Scene = null;
+            Stick = tap = null;
+            MakingPrefabs = false;
             Physics2D.contacts.Clear();
             DG.Tweening.DOTweenShortcuts.tweens.Clear();
             EasyJoystick.Reset();
@@ -157,7 +162,7 @@ namespace UnityEngine
             Broadcast("Update");
             DG.Tweening.DOTweenShortcuts.Step(FrameTime);
             foreach (Coroutine co in coroutines.ToList())
-                if (frame > co.afterFrame || time >= co.resumeAt - 1e-6) Resume(co);
+                if (frame > co.frame && time >= co.resumeAt - 1e-6) Resume(co);
             Broadcast("LateUpdate");
             drawing = new List<(string, Rect, string, Color)>();
             Broadcast("OnGUI");
@@ -182,6 +187,7 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Frame();
         }
 
+        /// <summary>Runs a coroutine to its next yield: null waits a frame, WaitForSeconds game time.</summary>
         internal static void Resume(Coroutine co)
         {
             coroutines.Remove(co);
@@ -195,8 +201,8 @@ namespace UnityEngine
                 Fail(e);
                 return;
             }
-            co.afterFrame = co.routine.Current is WaitForSeconds ? int.MaxValue : frame;
-            co.resumeAt = co.routine.Current is WaitForSeconds w ? time + w.seconds : double.MaxValue;
+            co.frame = frame;
+            co.resumeAt = time + (co.routine.Current is WaitForSeconds w ? w.seconds : 0);
             coroutines.Add(co);
         }
 
@@ -246,7 +252,7 @@ namespace UnityEngine
         {
             Pointer(path, "down");
             Pointer(path, "up");
-            Button button = GameObject.Find(path).GetComponent<Button>();
+            Button button = GameObject.Find(path)?.GetComponent<Button>();
             try { if (button != null && button.enabled) button.onClick.Invoke(); }
             catch (Exception e) { Fail(e); }
         }
