@@ -117,7 +117,7 @@ namespace UnityEngine
         internal GameObject Copy(Transform parent, string suffix)
         {
             var go = new GameObject(name + suffix, transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            go.tag = tag; go.layer = layer; go.active = active; go.prefab = false;
+            go.tag = tag; go.layer = layer; go.active = active;
             go.transform.localPos = transform.localPos;
             go.transform.localEuler = transform.localEuler;
             if (transform is RectTransform rt) ((RectTransform)go.transform).sizeDelta = rt.sizeDelta;
