@@ -135,8 +135,8 @@ namespace UnityEngine
                     Rigidbody2D ra = a.GetComponent<Rigidbody2D>(), rb = b.GetComponent<Rigidbody2D>();
                     if (ra == null && rb == null || a.gameObject == b.gameObject) continue;
                     bool overlap = Overlap(a.Box, b.Box, out float dx, out float dy), trigger = a.isTrigger || b.isTrigger;
-                    if (overlap && !trigger && ra == null) Bounce(rb, b, a.Box);
-                    if (overlap && !trigger && rb == null) Bounce(ra, a, b.Box);
+                    if (overlap && !trigger && ra == null) Bounce(rb, b.Box, a.Box, dx, dy);
+                    if (overlap && !trigger && rb == null) Bounce(ra, a.Box, b.Box, dx, dy);
                     if (overlap && contacts.Add((a, b)))
                     {
                         string message = trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D";
@@ -159,10 +159,8 @@ namespace UnityEngine
         }
 
         /// <summary>Reflects the body's velocity off the wall face it crossed least and moves it out.</summary>
-        static void Bounce(Rigidbody2D body, Collider2D shape, Rect wall)
+        static void Bounce(Rigidbody2D body, Rect box, Rect wall, float dx, float dy)
         {
-            Rect box = shape.Box;
-            Overlap(box, wall, out float dx, out float dy);
             Vector3 p = body.transform.position;
             Vector2 v = body.velocity;
             if (dx < dy)
