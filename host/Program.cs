@@ -74,7 +74,8 @@ static void Show()
 		if (image != null && image.IsActive()) Console.WriteLine($"image {Path(go)} sprite {image.sprite?.name ?? "none"} fill {image.fillAmount:0.##}");
 		if (car != null)
 		{
-			string parts = string.Join(", ", Engine.All().Where(g => g.transform.parent == go.transform && g.name != "head").Select(g => g.name));
+			string parts = string.Join(", ", Engine.All().Where(g => g.transform.parent == go.transform && g.name != "head")
+				.Select(g => g.name + (g.GetComponent<SpriteRenderer>()?.sprite is Sprite s ? " on " + s.name : "")));
 			Console.WriteLine($"car   {car.playerID} \"{car.carName}\"{(car is PlayerCar ? " (player)" : "")} {go.name} at {go.transform.position} " +
 				$"heading {go.transform.eulerAngles.z:0.#} speed {go.GetComponent<Rigidbody2D>().velocity.magnitude:0.##} kills {car.killNum}" +
 				(parts.Length > 0 ? " with " + parts : ""));

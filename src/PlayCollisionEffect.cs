@@ -5,7 +5,7 @@ public class PlayCollisionEffect : MonoBehaviour {
 	FrameAnimation frameAni;
 	SpriteRenderer sr;
 
-	int lastIndex = 0;
+	int lastIndex = -1;
 
 	void Start () {
 		frameAni = new FrameAnimation(30,false);
@@ -19,7 +19,6 @@ public class PlayCollisionEffect : MonoBehaviour {
 		if(sr == null){
 			return;
 		}
-		// Index 0 is never shown, because lastIndex starts at 0 and equal indexes are skipped.
 		int index = frameAni.getCurrentIndex(FrameTextureResourceLoad.inst.collisionTexObject.Length);
 		if(lastIndex == index){
 			return;

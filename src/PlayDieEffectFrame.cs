@@ -5,7 +5,7 @@ public class PlayDieEffectFrame : MonoBehaviour {
 	FrameAnimation frameAni;
 	SpriteRenderer sr;
 
-	int lastIndex = 0;
+	int lastIndex = -1;
 
 	void Start () {
 		frameAni = new FrameAnimation(30,false);

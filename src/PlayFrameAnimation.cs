@@ -49,7 +49,7 @@ public class PlayFrameAnimation : MonoBehaviour {
 
 	SpriteRenderer sr;
 
-	int lastIndex = 0;
+	int lastIndex = -1;
 
 	void Start () {
 	

@@ -93,6 +93,6 @@ public class HudTests : Play
 		SpriteRenderer effect = car.transform.FindChild("accelerate(Clone)").GetComponent<SpriteRenderer>();
 		var shown = new List<string>();
 		for (int i = 0; i < 40; i++, Engine.Frame()) if (effect.sprite != null && shown.LastOrDefault() != effect.sprite.name) shown.Add(effect.sprite.name);
-		Assert.Equal(new[] { "frameTexture_01", "frameTexture_02", "frameTexture_03", "frameTexture_00", "frameTexture_01" }, shown.Take(5));
+		Assert.Equal(new[] { "frameTexture_00", "frameTexture_01", "frameTexture_02", "frameTexture_03", "frameTexture_00" }, shown.Take(5));
 	}
 }

@@ -43,6 +43,17 @@ public abstract class Play : IDisposable
 	protected static float Heading(Component car) => car.transform.eulerAngles.z;
 	protected static float Head(Component car) => car.transform.FindChild("head").localEulerAngles.z;
 
+	/// <summary>Runs frames until the car's effect shows a sprite, and names that first sprite.</summary>
+	protected static string FirstSprite(Component car, string effect)
+	{
+		for (int i = 0; i < 300; i++, Engine.Frame())
+		{
+			Transform fx = car.transform.FindChild(effect);
+			if (fx != null && fx.GetComponent<SpriteRenderer>().sprite != null) return fx.GetComponent<SpriteRenderer>().sprite.name;
+		}
+		return null;
+	}
+
 	/// <summary>Leaves only the given cars in the arena and, once their halos have gone and sprint is
 	/// ready, puts them at the given places: x, y and heading for each.</summary>
 	protected static void Only(Car[] cars, params float[] places)

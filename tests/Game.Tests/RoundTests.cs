@@ -127,6 +127,20 @@ public class RoundTests : Play
 	}
 
 	[Fact]
+	public void TheDizzyAndDieEffectsStartOnTheirFirstFrame()
+	{
+		PlayerCar player = Player;
+		EnemyCar enemy = Enemy(10001);
+		Only(new Car[] { player, enemy }, 0, 0, 270, 2.5f, 0, 90);
+		enemy.sprint();
+		Assert.Equal("collisiontexture_00", FirstSprite(player, "xuanyun(Clone)"));
+		Engine.Run(2);
+		player.transform.position = new Vector3(10, 0, -3);
+		player.transform.eulerAngles = new Vector3(0, 0, 270);
+		Assert.Equal("DieTexture_00", FirstSprite(player, "DieEffect(Clone)"));
+	}
+
+	[Fact]
 	public void DrivingOffAloneIsASelfOut_TheNameFades_TheCarDiesAndRespawns()
 	{
 		PlayerCar car = Player;
