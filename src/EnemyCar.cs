@@ -190,8 +190,8 @@ public class EnemyCar : Car
     private bool isOtherCarInDistance(int forward, AICarParam aiConfig)
     {
         Vector2 dir = getDir(forward);
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, dir, aiConfig.carDistance, 1 << LayerMask.NameToLayer("CarLayer"));
-        // Only the nearest hit is checked. A hit on this car's own transform counts as no car.
+        RaycastHit2D hit = System.Array.Find(Physics2D.RaycastAll(transform.position, dir, aiConfig.carDistance, 1 << LayerMask.NameToLayer("CarLayer")), h => !h.transform.Equals(transform));
+        // The nearest hit that is not this car's own collider decides.
         if (hit.transform != null && !hit.transform.Equals(transform))
         {
             return true;

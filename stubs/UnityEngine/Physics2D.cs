@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics (Rigidbody2D, colliders, contacts, Raycast, LayerMask): bodies
+// Stand-in for Unity's 2D physics (Rigidbody2D, colliders, contacts, Raycast, RaycastAll, LayerMask): bodies
 // move by velocity, force and drag; shapes are axis-aligned boxes around their objects; walls
 // (colliders without a body) bounce a body back.
 using System;
@@ -89,22 +89,26 @@ namespace UnityEngine
         static List<Collider2D> Colliders() => Engine.All().Where(g => g.activeInHierarchy)
             .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
-        /// <summary>The nearest collider on the mask's layers that the ray meets within distance; an
-        /// origin inside a collider hits it at 0, so a zero direction tests the point.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        /// <summary>Every collider on the mask's layers that the ray meets within distance, nearest first;
+        /// an origin inside a collider meets it at 0, so a zero direction tests the point.</summary>
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             float len = direction.magnitude;
             Vector2 d = len > 0 ? direction / len : Vector2.zero;
-            var best = new RaycastHit2D { distance = float.MaxValue };
+            var hits = new List<RaycastHit2D>();
             foreach (Collider2D c in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 Rect b = c.Box;
                 float near = 0, far = distance;
-                if (!Slab(origin.x, d.x, b.x, b.x + b.width, ref near, ref far) || !Slab(origin.y, d.y, b.y, b.y + b.height, ref near, ref far)) continue;
-                if (near < best.distance) best = new RaycastHit2D { collider = c, distance = near, point = origin + d * near };
+                if (Slab(origin.x, d.x, b.x, b.x + b.width, ref near, ref far) && Slab(origin.y, d.y, b.y, b.y + b.height, ref near, ref far))
+                    hits.Add(new RaycastHit2D { collider = c, distance = near, point = origin + d * near });
             }
-            return best.collider == null ? default : best;
+            return hits.OrderBy(h => h.distance).ToArray();
         }
+
+        /// <summary>The nearest of RaycastAll's hits, or no hit.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
+            RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
 
         static bool Slab(float o, float d, float min, float max, ref float near, ref float far)
         {

@@ -55,13 +55,19 @@ public class RoundTests : Play
 			new AICarParam { carDistance = distance, carleftProbability = left, carLeftAngle = angle, carthroughProbability = 100 - left };
 		var straight = new List<AICarParam> { Turn(0, 0, 0), Turn(0, 0, 0), Turn(0, 0, 0) };
 		car.groupAiConfig = new GroupAIConfig { paramDict = new Dictionary<int, List<AICarParam>> {
-			[1] = new List<AICarParam> { Turn(4, 100, 90), Turn(4, 100, 180), Turn(0, 0, 0) }, [2] = straight, [3] = straight, [4] = straight, [5] = straight } };
-		Only(new Car[] { car }, 6, 0, 270);
+			[1] = new List<AICarParam> { Turn(4, 100, 90), Turn(4, 100, 180), Turn(4, 100, 45) }, [2] = straight, [3] = straight, [4] = straight, [5] = straight } };
+		Only(new Car[] { car, Player }, 6, 0, 270, -6, -10, 0);
 		Engine.Run(2.5f);
 		Assert.Equal(0, Heading(car), 1);
 		car.transform.position = new Vector3(0, 13, -3);
 		Engine.Run(2.5f);
 		Assert.Equal(180, Heading(car), 1);
+		car.transform.position = new Vector3(0, 0, -3);
+		car.transform.eulerAngles = Vector3.zero;
+		Player.transform.position = new Vector3(0, 2.5f, -3);
+		Player.transform.eulerAngles = Vector3.zero;
+		Engine.Run(1.2f);
+		Assert.Equal(45, Heading(car), 1);
 	}
 
 	[Fact]
