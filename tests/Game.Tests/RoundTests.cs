@@ -114,7 +114,8 @@ public class RoundTests : Play
 		EnemyCar enemy = Enemy(10001);
 		Only(new Car[] { player, enemy }, 0, 0, 270, 2.5f, 0, 90);
 		enemy.sprint();
-		Engine.Run(0.2f);
+		Assert.Equal("collisiontexture_00", FirstSprite(player, "xuanyun(Clone)"));
+		Engine.Run(0.1f);
 		Assert.True(Velocity(player).x < -4 && Velocity(enemy).x > 0);
 		Assert.NotNull(player.transform.FindChild("xuanyun(Clone)"));
 		Assert.Null(enemy.transform.FindChild("xuanyun(Clone)"));
@@ -133,25 +134,13 @@ public class RoundTests : Play
 	}
 
 	[Fact]
-	public void TheDizzyAndDieEffectsStartOnTheirFirstFrame()
-	{
-		PlayerCar player = Player;
-		EnemyCar enemy = Enemy(10001);
-		Only(new Car[] { player, enemy }, 0, 0, 270, 2.5f, 0, 90);
-		enemy.sprint();
-		Assert.Equal("collisiontexture_00", FirstSprite(player, "xuanyun(Clone)"));
-		Engine.Run(2);
-		player.transform.position = new Vector3(10, 0, -3);
-		player.transform.eulerAngles = new Vector3(0, 0, 270);
-		Assert.Equal("DieTexture_00", FirstSprite(player, "DieEffect(Clone)"));
-	}
-
-	[Fact]
 	public void DrivingOffAloneIsASelfOut_TheNameFades_TheCarDiesAndRespawns()
 	{
 		PlayerCar car = Player;
 		Only(new Car[] { car }, 10, 0, 270);
-		Engine.Run(1.5f);
+		float start = Time.time;
+		Assert.Equal("DieTexture_00", FirstSprite(car, "DieEffect(Clone)"));
+		Engine.Run(start + 1.5f - Time.time);
 		Assert.Equal(1, Balance.inst.suicideKillDict[10000]);
 		Assert.True(Exists("DieSound(Clone)"));
 		Assert.NotNull(car.transform.FindChild("DieEffect(Clone)"));
