@@ -48,8 +48,8 @@ public abstract class Play : IDisposable
 	{
 		for (int i = 0; i < 300; i++, Engine.Frame())
 		{
-			Transform fx = car.transform.FindChild(effect);
-			if (fx != null && fx.GetComponent<SpriteRenderer>().sprite != null) return fx.GetComponent<SpriteRenderer>().sprite.name;
+			Sprite sprite = car.transform.FindChild(effect)?.GetComponent<SpriteRenderer>().sprite;
+			if (sprite != null) return sprite.name;
 		}
 		return null;
 	}
