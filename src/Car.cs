@@ -245,7 +245,7 @@ public class Car : MonoBehaviour {
 				if(totalVelocity > tempMaxSpeed){
 					totalVelocity = tempMaxSpeed;
 				}
-				rigid.velocity = rigid.velocity/speed * totalVelocity;
+				rigid.velocity = rigid.velocity/temp * totalVelocity;
 			}
 		}
 		else {
@@ -382,8 +382,8 @@ public class Car : MonoBehaviour {
 				}
 				// Each car takes the other's direction and speed. The NaN checks skip a side whose
 				// velocity divided into 0/0.
-				Vector2 unit = rigid.velocity / tempSpeed2;
-				Vector2 unit2 = ri2.velocity / tempSpeed;
+				Vector2 unit = rigid.velocity / rigid.velocity.magnitude;
+				Vector2 unit2 = ri2.velocity / ri2.velocity.magnitude;
 				if(!float.IsNaN(unit.x) && !float.IsNaN(unit.y)){
 					ri2.velocity = unit * tempSpeed2;
 				}
@@ -509,14 +509,15 @@ public class Car : MonoBehaviour {
 		}
 
 		// With no car hit within suicideTime before the fall, it counts as a self-out. Otherwise
-		// every attacker who hit within collisionInterval gets the kill.
+		// every attacker who hit within collisionInterval before the car entered the die area, or
+		// after, gets the kill.
 		if (Time.time - lastCollisionTime > suicideTime) {
 			//自杀
 			isKillSelf = true;
 			Balance.inst.addSuicideNum(playerID);
 		}
 		else{
-			float nowTime = Time.time;
+			float nowTime = Time.time - delayJudgeDieTime;
 			foreach(KeyValuePair<int, float> temp in attackDict){
 				float delatTime = nowTime - temp.Value;
 				if(delatTime > collisionInterval){

@@ -131,6 +131,13 @@ public class RoundTests : Play
 		Assert.True(Velocity(player).y < 0);
 		Assert.Equal("play", GameObject.Find("WallTop").GetComponent<Animator>().state);
 		Assert.True(Exists("WallCollisionSound(Clone)"));
+
+		// A car still in its halo takes at least replaceSpeed from the car that runs into it, which goes on.
+		GameMgr.inst.spawnEnemy(10003);
+		EnemyCar still = Enemy(10003);
+		still.transform.position = player.transform.position + new Vector3(0, -2, 0);
+		Engine.Run(0.2f);
+		Assert.True(Velocity(player).y < 0 && Velocity(still).y < -1.8f);
 	}
 
 	[Fact]
@@ -160,7 +167,7 @@ public class RoundTests : Play
 	{
 		PlayerCar player = Player;
 		EnemyCar enemy = Enemy(10002);
-		Only(new Car[] { player, enemy }, 10.2f, 0, 270, 11.5f, 0, 270);
+		Only(new Car[] { player, enemy }, 8.5f, 0, 270, 10.5f, 0, 270);
 		player.sprint();
 		Engine.Run(1);
 		Assert.Equal(1, player.killNum);
@@ -171,6 +178,8 @@ public class RoundTests : Play
 		Engine.Run(3);
 		Assert.Equal(new ScoreRank { playerID = 10000, score = 1 }, GameMgr.inst.playerScoreRank[0]);
 		Assert.Equal(0, Balance.inst.suicideKillDict[10002]);
+		// The player followed it off within collisionInterval of their last bump: the enemy's kill.
+		Assert.Equal(enemy.carName, Honors.inst.honors.Last().honorObj.transform.FindChild("KillName").GetComponent<Text>().text);
 	}
 
 	[Fact]
