@@ -39,11 +39,18 @@ public class MoveController : MonoBehaviour {
 
 	void OnEnable()
 	{
-		// These handlers are never unsubscribed, so a destroyed instance would still get static
-		// joystick events.
+		// The handlers are taken off again in OnDisable, so a disabled or destroyed instance gets no
+		// static joystick events.
 		EasyJoystick.On_JoystickMoveStart += onJoystickMoveStart;
 		EasyJoystick.On_JoystickMove += onJoystickMove;
 		EasyJoystick.On_JoystickMoveEnd += onJoystickMoveEnd;
+	}
+
+	void OnDisable()
+	{
+		EasyJoystick.On_JoystickMoveStart -= onJoystickMoveStart;
+		EasyJoystick.On_JoystickMove -= onJoystickMove;
+		EasyJoystick.On_JoystickMoveEnd -= onJoystickMoveEnd;
 	}
 
 	void onJoystickMoveStart(MovingJoystick move)
@@ -71,7 +78,7 @@ public class MoveController : MonoBehaviour {
 			return;
 		}
 
-		float value = destAngle - currentAngle;
+		float value = Mathf.DeltaAngle(currentAngle, destAngle);
 		// The turn time grows with the angle: 90 degrees * 0.005 * 0.7 = 0.315 s. The speed is
 		// then worked out from that duration.
 		duration = Mathf.Abs(value) * param * param1;

@@ -98,6 +98,13 @@ namespace UnityEngine
             if (c is Behaviour b && b.enabled) Send(c, "OnEnable");
         }
 
+        /// <summary>Sends OnEnable or OnDisable to the awake, enabled scripts of the object and its active children.</summary>
+        internal static void Toggle(GameObject go, string message)
+        {
+            foreach (Behaviour b in go.components.OfType<Behaviour>().Where(b => b.awoken && !b.destroyed && b.enabled).ToList()) Send(b, message);
+            foreach (Transform child in go.transform.children.ToList()) if (child.gameObject.active) Toggle(child.gameObject, message);
+        }
+
         /// <summary>Calls the named message on a script if it declares one; an error is logged and play goes on.</summary>
         internal static void Send(Component c, string message, params object[] args)
         {
@@ -209,9 +216,11 @@ namespace UnityEngine
         internal static void DestroyNow(GameObject go)
         {
             if (go.destroyed) return;
+            bool live = go.activeInHierarchy;
             go.destroyed = true;
             foreach (Component c in go.components)
             {
+                if (live && c.awoken && c is Behaviour b && b.enabled) Send(c, "OnDisable");
                 c.destroyed = true;
                 if (c.awoken) Send(c, "OnDestroy");
             }

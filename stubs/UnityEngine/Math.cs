@@ -65,6 +65,12 @@ namespace UnityEngine
     {
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        /// <summary>The shortest turn from current to target, in -180..180 degrees.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
+        }
     }
 
     public struct Color

@@ -69,11 +69,17 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>OnDisable as an object goes out of the hierarchy; OnEnable, or a first Awake, as it comes back.</summary>
         public void SetActive(bool value)
         {
             if (active == value) return;
+            if (!value && activeInHierarchy) Engine.Toggle(this, "OnDisable");
             active = value;
-            if (value) Engine.Wake(this);
+            if (value && activeInHierarchy)
+            {
+                Engine.Toggle(this, "OnEnable");
+                Engine.Wake(this);
+            }
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -226,6 +232,7 @@ namespace UnityEngine
     {
         /// <summary>Runs to the first yield now; the rest runs in the frames after.</summary>
         public void StartCoroutine(IEnumerator routine) => Engine.Resume(new Engine.Coroutine { owner = this, routine = routine });
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(co => co.owner == this);
     }
 
     public class TextAsset : Object

@@ -51,7 +51,8 @@ public class HudTests : Play
 	{
 		Engine.Stick = new Vector2(1, 0);
 		Engine.Run(0.2f);
-		Assert.InRange(Head(car), 150, 151);
+		Assert.InRange(Head(car), 209, 210);
+		Assert.InRange(Heading(car), 270, 359);
 		Engine.Run(1);
 		Assert.Equal(270, Heading(car), 3);
 		Engine.Stick = new Vector2(-0.34f, 0.94f);
@@ -60,9 +61,21 @@ public class HudTests : Play
 		Engine.Stick = new Vector2(0.34f, 0.94f);
 		Engine.Frame();
 		Assert.Equal(340, Heading(car), 0);
+		Engine.Stick = new Vector2(-0.77f, 0.64f);
+		for (int i = 0; i < 20; i++, Engine.Frame()) Assert.True(Heading(car) > 339 || Heading(car) < 51, "the short way from 340 to 50");
+		Assert.Equal(50, Heading(car), 0);
 		Engine.Stick = null;
 		Engine.Run(0.6f);
 		Assert.Equal(180, Head(car));
+
+		// The round's controller goes with its scene; only the new one steers.
+		MoveController old = GameObject.Find("MoveJoystick").GetComponent<MoveController>();
+		var destAngle = typeof(MoveController).GetField("destAngle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Engine.Load("Stage_1");
+		Engine.Stick = new Vector2(1, 0);
+		Engine.Frame();
+		Assert.Equal(270f, (float)destAngle.GetValue(GameObject.Find("MoveJoystick").GetComponent<MoveController>()), 0);
+		Assert.Equal(50f, (float)destAngle.GetValue(old), 0);
 	}
 
 	[Fact]
