@@ -123,6 +123,7 @@ public class GameController : MonoBehaviour
     public void onMoveLeftBtnEnter(GameObject go)
     {
         isLeftBtnDown = true;
+        StopAllCoroutines();
         leftBtnAni.gameObject.SetActive(true);
         rightBtnAni.gameObject.SetActive(false);
         // Press effect sequence: dh1 on enter, dh2 after 0.3 s to hold, and dh3 on exit, then
@@ -134,6 +135,7 @@ public class GameController : MonoBehaviour
     public void onMoveLeftBtnExit(GameObject go)
     {
          isLeftBtnDown = false;
+         StopAllCoroutines();
          rightBtnAni.gameObject.SetActive(false);
          leftBtnAni.Play("fx_dianjidh3");
          StartCoroutine(delayHideAni(leftBtnAni, 0.3f));
@@ -142,6 +144,7 @@ public class GameController : MonoBehaviour
     public void onMoveRightBtnEnter(GameObject go)
     {
         isRightBtnDown = true;
+        StopAllCoroutines();
         leftBtnAni.gameObject.SetActive(false);
         rightBtnAni.gameObject.SetActive(true);
         rightBtnAni.Play("fx_dianjidh1");
@@ -151,6 +154,7 @@ public class GameController : MonoBehaviour
     public void onMoveRightBtnExit(GameObject go)
     {
         isRightBtnDown = false;
+        StopAllCoroutines();
         leftBtnAni.gameObject.SetActive(false);
         rightBtnAni.Play("fx_dianjidh3");
         StartCoroutine(delayHideAni(rightBtnAni, 0.3f));   

@@ -58,6 +58,7 @@ public class PlayerCar : Car {
 			if(haloDuration <= 1){
 				haloDuration = 0;
 				isShowGO = true;
+				durationGoTime = 1;
 			}else{
 				haloDuration-- ;
 			}
