@@ -113,8 +113,7 @@ public class Car : MonoBehaviour {
 	}
 
 	private bool isProtectedStatus(){
-		Transform go = transform.FindChild("halo");
-		return go != null? true:false;
+		return transform.FindChild("halo") != null;
 	}
 	
 	// Update is called once per frame
@@ -238,12 +237,12 @@ public class Car : MonoBehaviour {
 				// 0.03 and a cap of 2, that takes about 67 steps.
 				totalVelocity += velocityCurve;
 				float temp = rigid.velocity.magnitude;
-				float tempMaxSpeed = maxSpeed;
+				float capSpeed = maxSpeed;
 				if(isSprint){
-					tempMaxSpeed = maxSprintSpeed;
+					capSpeed = maxSprintSpeed;
 				}
-				if(totalVelocity > tempMaxSpeed){
-					totalVelocity = tempMaxSpeed;
+				if(totalVelocity > capSpeed){
+					totalVelocity = capSpeed;
 				}
 				rigid.velocity = rigid.velocity/temp * totalVelocity;
 			}
@@ -339,56 +338,56 @@ public class Car : MonoBehaviour {
 		if (isEnemy (collision)) {
 			//交换速度
 
-			Car echo0 = GetComponent<Car>();
+			Car selfCar = GetComponent<Car>();
 			if(playerType == PlayerType.enPlayer){
-				echo0 = GetComponent<PlayerCar>();
+				selfCar = GetComponent<PlayerCar>();
 			}
 			// hasExchangeSpeed is set on both cars, so when both receive the same contact only the
 			// first one trades and the second skips. It is cleared in OnCollisionExit2D.
-			if(!echo0.hasExchangeSpeed){
-				echo0.hasExchangeSpeed = true;
-				Car echo = collision.gameObject.GetComponent<Car>();
-				if(echo.playerType == PlayerType.enPlayer){
-					echo = collision.gameObject.GetComponent<PlayerCar>();
+			if(!selfCar.hasExchangeSpeed){
+				selfCar.hasExchangeSpeed = true;
+				Car otherCar = collision.gameObject.GetComponent<Car>();
+				if(otherCar.playerType == PlayerType.enPlayer){
+					otherCar = collision.gameObject.GetComponent<PlayerCar>();
 				}
-				echo.hasExchangeSpeed = true;
+				otherCar.hasExchangeSpeed = true;
 
-				echo.lostCtrl = true;
-				echo.isDampingStatus = true;
-				Rigidbody2D ri2 = collision.gameObject.GetComponent<Rigidbody2D>();
-				ri2.drag = echo.damping;
-				float tempSpeed = ri2.velocity.magnitude;
-				if(tempSpeed > echo.limitSpeed){
-					ri2.velocity = ri2.velocity / tempSpeed * echo.limitSpeed;
-					tempSpeed = echo.limitSpeed;
+				otherCar.lostCtrl = true;
+				otherCar.isDampingStatus = true;
+				Rigidbody2D otherRigid = collision.gameObject.GetComponent<Rigidbody2D>();
+				otherRigid.drag = otherCar.damping;
+				float otherSpeed = otherRigid.velocity.magnitude;
+				if(otherSpeed > otherCar.limitSpeed){
+					otherRigid.velocity = otherRigid.velocity / otherSpeed * otherCar.limitSpeed;
+					otherSpeed = otherCar.limitSpeed;
 				}
 				// Speeds under minReplaceSpeed become replaceSpeed, so a car hit while nearly
 				// still still gets pushed away.
-				if (tempSpeed < minReplaceSpeed) {
-					tempSpeed = replaceSpeed;		
+				if (otherSpeed < minReplaceSpeed) {
+					otherSpeed = replaceSpeed;		
 				}
-				if(echo.isSprint){
-					tempSpeed *= sprintParam;
+				if(otherCar.isSprint){
+					otherSpeed *= sprintParam;
 				}
-				float tempSpeed2 = rigid.velocity.magnitude;
-				if(tempSpeed2 > limitSpeed){
-					tempSpeed2 = limitSpeed;
+				float selfSpeed = rigid.velocity.magnitude;
+				if(selfSpeed > limitSpeed){
+					selfSpeed = limitSpeed;
 				}
-				if (tempSpeed2 < minReplaceSpeed) {
-					tempSpeed2 = replaceSpeed;		
+				if (selfSpeed < minReplaceSpeed) {
+					selfSpeed = replaceSpeed;		
 				}
 				if(isSprint){
-					tempSpeed2 *= sprintParam;
+					selfSpeed *= sprintParam;
 				}
 				// Each car takes the other's direction and speed. The NaN checks skip a side whose
 				// velocity divided into 0/0.
-				Vector2 unit = rigid.velocity / rigid.velocity.magnitude;
-				Vector2 unit2 = ri2.velocity / ri2.velocity.magnitude;
-				if(!float.IsNaN(unit.x) && !float.IsNaN(unit.y)){
-					ri2.velocity = unit * tempSpeed2;
+				Vector2 selfDir = rigid.velocity / rigid.velocity.magnitude;
+				Vector2 otherDir = otherRigid.velocity / otherRigid.velocity.magnitude;
+				if(!float.IsNaN(selfDir.x) && !float.IsNaN(selfDir.y)){
+					otherRigid.velocity = selfDir * selfSpeed;
 				}
-				if(!float.IsNaN(unit2.x) && !float.IsNaN(unit2.y)){
-					rigid.velocity = unit2 * tempSpeed;
+				if(!float.IsNaN(otherDir.x) && !float.IsNaN(otherDir.y)){
+					rigid.velocity = otherDir * otherSpeed;
 				}
 			}
 			if(playerType == PlayerType.enPlayer){
@@ -414,27 +413,27 @@ public class Car : MonoBehaviour {
 		isDampingStatus = true;
 		if (isEnemy (collision)) {
 			//碰撞敌人设置上次碰撞时间
-			int playerID = 0;
-			int carIndex = 0;
-			PlayerCar echoPlayer = collision.gameObject.GetComponent<PlayerCar>();
-			if(echoPlayer!=null){
-				playerID = echoPlayer.playerID;
-				carIndex = echoPlayer.carIndex;
+			int attackerID = 0;
+			int attackerIndex = 0;
+			PlayerCar otherPlayer = collision.gameObject.GetComponent<PlayerCar>();
+			if(otherPlayer!=null){
+				attackerID = otherPlayer.playerID;
+				attackerIndex = otherPlayer.carIndex;
 			}
 			else{
 				EnemyCar enemy = collision.gameObject.GetComponent<EnemyCar>();
-				playerID = enemy.playerID;
-				carIndex = enemy.carIndex;
+				attackerID = enemy.playerID;
+				attackerIndex = enemy.carIndex;
 			}
 			// Recording the hit time and attacker here lets a later falloff be credited as a kill.
 			lastCollisionTime = Time.time;
-			if(attackDict.ContainsKey(playerID)){
-				attackDict[playerID] = lastCollisionTime;
-				playerIDIndexDict[playerID] = carIndex;
+			if(attackDict.ContainsKey(attackerID)){
+				attackDict[attackerID] = lastCollisionTime;
+				playerIDIndexDict[attackerID] = attackerIndex;
 			}
 			else{
-				attackDict.Add(playerID,lastCollisionTime);
-				playerIDIndexDict.Add(playerID,carIndex);
+				attackDict.Add(attackerID,lastCollisionTime);
+				playerIDIndexDict.Add(attackerID,attackerIndex);
 			}
 			rigid.drag = damping;
 		}
@@ -455,16 +454,16 @@ public class Car : MonoBehaviour {
 		}
 		if (isEnemy( collision )) {
 			//离开时交换速度完成
-			Car echo0 = GetComponent<Car>();
+			Car selfCar = GetComponent<Car>();
 			if(playerType == PlayerType.enPlayer){
-				echo0 = GetComponent<PlayerCar>();
+				selfCar = GetComponent<PlayerCar>();
 			}
-			echo0.hasExchangeSpeed = false;
-			Car echo = collision.gameObject.GetComponent<Car>();
-			if(echo.playerType == PlayerType.enPlayer){
-				echo = collision.gameObject.GetComponent<PlayerCar>();
+			selfCar.hasExchangeSpeed = false;
+			Car otherCar = collision.gameObject.GetComponent<Car>();
+			if(otherCar.playerType == PlayerType.enPlayer){
+				otherCar = collision.gameObject.GetComponent<PlayerCar>();
 			}
-			echo.hasExchangeSpeed = false;
+			otherCar.hasExchangeSpeed = false;
 		}
 	}
 
@@ -519,8 +518,8 @@ public class Car : MonoBehaviour {
 		else{
 			float nowTime = Time.time - delayJudgeDieTime;
 			foreach(KeyValuePair<int, float> temp in attackDict){
-				float delatTime = nowTime - temp.Value;
-				if(delatTime > collisionInterval){
+				float deltaTime = nowTime - temp.Value;
+				if(deltaTime > collisionInterval){
 					continue;
 				}
 
@@ -532,9 +531,9 @@ public class Car : MonoBehaviour {
 					self = tempCar.playerID;
 				}
 				Honors.inst.pushHonor(temp.Key,playerIDIndexDict[temp.Key],self,carIndex);
-				Car tempCar2 = GameMgr.inst.getCar(temp.Key);
-				if(tempCar2 != null){
-					tempCar2.killNum ++;
+				Car attacker = GameMgr.inst.getCar(temp.Key);
+				if(attacker != null){
+					attacker.killNum ++;
 				}
 				if(temp.Key == GameMgr.inst.playerSeedID){
 					PlayerCar mainCar = getMainCar();
@@ -626,7 +625,7 @@ public class Car : MonoBehaviour {
 		transform.localEulerAngles = temp;
 	}
 
-	public void autoRotatHead(int dir,float duration){
+	public void autoRotateHead(int dir,float duration){
 		if (isLostCtrlStatus()) {
 			return;		
 		}
@@ -685,7 +684,6 @@ public class Car : MonoBehaviour {
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("prefab/accelerate"));
 		go.transform.SetParent(transform,false);
 
-		float speed = rigid.velocity.magnitude;
 		rigid.velocity = transform.up * maxSprintSpeed;
 		totalVelocity = maxSprintSpeed;
 		startSprintTime = Time.time;

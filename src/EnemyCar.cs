@@ -104,14 +104,14 @@ public class EnemyCar : Car
         {            
             rotateCar(aiConfig.carLeftAngle,rotHeadDuration);
             // Head code 2 goes with left turns and 1 with right turns, matching GameController.
-            autoRotatHead(2, rotHeadDuration);
+            autoRotateHead(2, rotHeadDuration);
             lastRotHeadTime = Time.time;
         }
         else if (random > aiConfig.carleftProbability && random <= aiConfig.carleftProbability + aiConfig.carrightProbability)
         {
             // Right turns use a negative angle; left turns use a positive one.
             rotateCar(-aiConfig.carRightAngle,rotHeadDuration);
-            autoRotatHead(1, rotHeadDuration);
+            autoRotateHead(1, rotHeadDuration);
             lastRotHeadTime = Time.time;
         }
         else if (random > aiConfig.carleftProbability + aiConfig.carrightProbability && random <= aiConfig.carleftProbability + aiConfig.carrightProbability + aiConfig.carthroughProbability)

@@ -182,7 +182,7 @@ public class GameController : MonoBehaviour
         // One immediate step on press. updateRot repeats the step every timeInterval while the
         // button is held.
         mainCar.autoRotateCar(leftAngle);
-        mainCar.autoRotatHead(2, 0.5f);
+        mainCar.autoRotateHead(2, 0.5f);
         isLeftBtnDown = true;
     }
     private void onMoveLeftBtnUp(GameObject go)
@@ -202,7 +202,7 @@ public class GameController : MonoBehaviour
             return;
         }        
         mainCar.autoRotateCar(-rightAngle);
-        mainCar.autoRotatHead(1, 0.5f);
+        mainCar.autoRotateHead(1, 0.5f);
         isRightBtnDown = true;
     }
 
@@ -287,7 +287,7 @@ public class GameController : MonoBehaviour
             {
                 leftTotalTime = 0f;
                 mainCar.autoRotateCar(leftAngle);
-                mainCar.autoRotatHead(2, 0.5f);
+                mainCar.autoRotateHead(2, 0.5f);
             }         
         }
         if (isRightBtnDown)
@@ -297,7 +297,7 @@ public class GameController : MonoBehaviour
             {
                 rightTotalTime = 0f;
                 mainCar.autoRotateCar(-rightAngle);
-                mainCar.autoRotatHead(1, 0.5f);
+                mainCar.autoRotateHead(1, 0.5f);
             }           
         }
         // lastHasDown makes the head reset happen once, on key release, rather than every frame.
@@ -312,7 +312,7 @@ public class GameController : MonoBehaviour
             {
                 leftTotalTime = 0f;
                 mainCar.autoRotateCar(leftAngle);
-                mainCar.autoRotatHead(2, 0.5f);
+                mainCar.autoRotateHead(2, 0.5f);
             }
         }
         if (Input.GetKey(KeyCode.RightArrow))
@@ -324,7 +324,7 @@ public class GameController : MonoBehaviour
             {
                 rightTotalTime = 0f;
                 mainCar.autoRotateCar(-rightAngle);
-                mainCar.autoRotatHead(1, 0.5f);
+                mainCar.autoRotateHead(1, 0.5f);
             }
         }
         if (!isDown)

@@ -90,7 +90,7 @@ public class MoveController : MonoBehaviour {
 			}
 			if(!hasRot && Mathf.Abs(value)>2){
 				int rotIndex = value < 0 ? 1 : 2;
-				mainCar.autoRotatHead(rotIndex,0.1f);
+				mainCar.autoRotateHead(rotIndex,0.1f);
 				hasRot = true;
 			}
 		}
