@@ -283,12 +283,12 @@ public class Car : MonoBehaviour {
 			carIndex = tempCar.carIndex;
 		}
 
-		GameMgr.inst.resetCarUnuserd(carIndex);
+		GameMgr.inst.resetCarUnused(carIndex);
 
-		// A self-out respawns through spawCar after delaySpawnTime and gives no points. Otherwise
+		// A self-out respawns through spawnCar after delaySpawnTime and gives no points. Otherwise
 		// each attacker recorded in balancePlayer gets a point before the car respawns.
 		if (isKillSelf) {
-			GameMgr.inst.spawCar( playerID,playerType,delaySpawnTime);
+			GameMgr.inst.spawnCar( playerID,playerType,delaySpawnTime);
 		}
 		else {
 			for(int i =0;i < balancePlayer.Count;i++){

@@ -93,7 +93,6 @@ public class GameMgr : MonoBehaviour {
 		xml.LoadXml(textAsset.text);
 		XmlElement rootXml = xml.SelectSingleNode("/config") as XmlElement;
 		XmlNodeList nodeList = rootXml.SelectNodes("record");
-		int count = nodeList.Count;
 		foreach (XmlElement node in nodeList) {
 			GroupAIConfig groupAIConfig = new GroupAIConfig();
 			groupAIConfig.paramDict = new Dictionary<int, List<AICarParam>>();
@@ -235,7 +234,7 @@ public class GameMgr : MonoBehaviour {
 		if(go.GetComponent<EnemyCar>() == null){
 			go.AddComponent<EnemyCar>(); 
 		}
-		EnemyCar enemyCar = go.GetComponent<EnemyCar>() as EnemyCar;
+		EnemyCar enemyCar = go.GetComponent<EnemyCar>();
 
 
 		//设置ai的属性
@@ -274,7 +273,7 @@ public class GameMgr : MonoBehaviour {
 	/// 车被销毁的时候，需要把此位置重新赋值为,重刷的时候，从未使用的列表中寻找集合在随机一个位置。
 	/// </summary>
 	/// <param name="carIndex">Car index.</param>
-	public void resetCarUnuserd(int carIndex)
+	public void resetCarUnused(int carIndex)
 	{
 		spawnCarDict[carIndex] = 0;
 	}
@@ -304,15 +303,15 @@ public class GameMgr : MonoBehaviour {
 		mainCar = Instantiate(Resources.Load(filePath),pos,default(Quaternion)) as GameObject;
 		GameObject halo = spawnHalo(mainCar);
 		//设置光环的时间参数
-		float autoDestroyTime = ((halo.transform as Transform).GetComponent<AutoDestroy>() as AutoDestroy).delayTime;
+		float autoDestroyTime = halo.GetComponent<AutoDestroy>().delayTime;
 		//设置玩家车辆的数据
-		EnemyCar enemycar = (mainCar.GetComponent<EnemyCar>() as EnemyCar);
+		EnemyCar enemycar = mainCar.GetComponent<EnemyCar>();
 		enemycar.enabled = false;
 
 		if(mainCar.GetComponent<PlayerCar>()==null){
 			mainCar.AddComponent<PlayerCar>();
 		}
-		PlayerCar mainPlayerCar = mainCar.GetComponent<PlayerCar>() as PlayerCar;
+		PlayerCar mainPlayerCar = mainCar.GetComponent<PlayerCar>();
 		mainPlayerCar.playerID = playerSeedID; //玩家只能有一个固定的ID。
 		// The player copies all tuning from the prefab's EnemyCar, so the prefab must have one,
 		// and its values drive both roles.
@@ -374,15 +373,15 @@ public class GameMgr : MonoBehaviour {
 	}
 
 
-	public void spawCar(int id,PlayerType type,float delayTime)
+	public void spawnCar(int id,PlayerType type,float delayTime)
 	{
-		StartCoroutine(delaySpaw(id,type,delayTime));
+		StartCoroutine(delaySpawn(id,type,delayTime));
 	}
 
 	/// <summary>
 	/// Respawn waits delayTime seconds; a player respawn always gets ID 10000 and ignores id.
 	/// </summary>
-	IEnumerator delaySpaw(int id,PlayerType type,float delayTime)
+	IEnumerator delaySpawn(int id,PlayerType type,float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
 		if(type == PlayerType.enPlayer){
@@ -406,7 +405,7 @@ public class GameMgr : MonoBehaviour {
 		if(new_go.GetComponent<EnemyCar>() == null){
 			new_go.AddComponent<EnemyCar>(); 
 		}
-		EnemyCar enemyCar = new_go.GetComponent<EnemyCar>() as EnemyCar;
+		EnemyCar enemyCar = new_go.GetComponent<EnemyCar>();
 
 		//随机产生ai 的列表
 		int configID = Random.Range(1,aiConfigDict.Count + 1);
@@ -500,10 +499,9 @@ public class GameMgr : MonoBehaviour {
 		for (int i=0; i<playerScoreRank.Count; i++) {
 			ScoreRank obj = playerScoreRank[i];
 			if(obj.playerID == playerID){
-				ScoreRank c = obj;
-				c.score++;
+				obj.score++;
 				playerScoreRank.RemoveAt(i);
-				playerScoreRank.Add(c);
+				playerScoreRank.Add(obj);
 				playerScoreRank.Sort();
 				break;
 			}
