@@ -45,7 +45,7 @@ public class GameController : MonoBehaviour
     private bool lastHasDown = false;
     private Button leftBtn;
     private Button rightBtn;
-    private Image spriteCDImg;
+    private Image sprintCDImg;
     private Image haloCountDownImg;
     private Text[] rankText = new Text[5];
     private Text[] nameText = new Text[8];
@@ -83,8 +83,7 @@ public class GameController : MonoBehaviour
 
     private void initControl()
     {
-        Transform timeTrans = GameObject.Find("CountDownText").transform;
-        timeText = timeTrans.GetComponent<Text>();
+        timeText = GameObject.Find("CountDownText").GetComponent<Text>();
 
         sprintBtn = transform.FindChild("sprintBtn").GetComponent<Button>();
         leftBtn = transform.FindChild("leftBtn").GetComponent<Button>();
@@ -100,11 +99,9 @@ public class GameController : MonoBehaviour
         EventTriggerListener.Get(leftBtn.gameObject).onExit = onMoveLeftBtnExit;
         EventTriggerListener.Get(rightBtn.gameObject).onEnter = onMoveRightBtnEnter;
         EventTriggerListener.Get(rightBtn.gameObject).onExit = onMoveRightBtnExit;
-        Image countDownImg = transform.FindChild("shade").GetComponent<Image>();
-        spriteCDImg = countDownImg;
-        spriteCDImg.fillAmount = 0;
-        Image countHaloDownImg = transform.FindChild("numImg").GetComponent<Image>();
-        haloCountDownImg = countHaloDownImg;
+        sprintCDImg = transform.FindChild("shade").GetComponent<Image>();
+        sprintCDImg.fillAmount = 0;
+        haloCountDownImg = transform.FindChild("numImg").GetComponent<Image>();
         haloCountDownImg.gameObject.SetActive(false);
         leftBtnAni = transform.FindChild("btn_fx_dianji_left").GetComponent<Animator>();
         rightBtnAni = transform.FindChild("btn_fx_dianji_right").GetComponent<Animator>();       
@@ -129,7 +126,7 @@ public class GameController : MonoBehaviour
         // Press effect sequence: dh1 on enter, dh2 after 0.3 s to hold, and dh3 on exit, then
         // hidden 0.3 s later.
         leftBtnAni.Play("fx_dianjidh1");
-        StartCoroutine(delayPlayStayAnifloat(leftBtnAni, 0.3f));        
+        StartCoroutine(delayPlayStayAni(leftBtnAni, 0.3f));        
     }
 
     public void onMoveLeftBtnExit(GameObject go)
@@ -148,7 +145,7 @@ public class GameController : MonoBehaviour
         leftBtnAni.gameObject.SetActive(false);
         rightBtnAni.gameObject.SetActive(true);
         rightBtnAni.Play("fx_dianjidh1");
-        StartCoroutine(delayPlayStayAnifloat(rightBtnAni, 0.3f));          
+        StartCoroutine(delayPlayStayAni(rightBtnAni, 0.3f));          
     }
 
     public void onMoveRightBtnExit(GameObject go)
@@ -206,7 +203,7 @@ public class GameController : MonoBehaviour
         isRightBtnDown = true;
     }
 
-    private IEnumerator delayPlayStayAnifloat(Animator ani,float delayTime)
+    private IEnumerator delayPlayStayAni(Animator ani,float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
         ani.Play("fx_dianjidh2");    
@@ -237,7 +234,7 @@ public class GameController : MonoBehaviour
         bool isSuccessed = mainCar.sprint();
         if (isSuccessed)
         {
-            spriteCDImg.fillAmount = 1;
+            sprintCDImg.fillAmount = 1;
             PlaySound.playNormalSound(SoundName.SprintSound);
         }
     }
@@ -246,7 +243,7 @@ public class GameController : MonoBehaviour
     {       
         updateRot();
         updateTime();       
-        updateSpriteCD();
+        updateSprintCD();
         updateHaloCountDown();
         showRank();
         checkBtnVisible();
@@ -259,15 +256,15 @@ public class GameController : MonoBehaviour
         {
             return;
         }
-        GameObject moveJoysickObj = GameObject.Find("MoveJoystick");
-        if(moveJoysickObj != null && moveJoysickObj.activeSelf)
+        GameObject moveJoystickObj = GameObject.Find("MoveJoystick");
+        if(moveJoystickObj != null && moveJoystickObj.activeSelf)
         {
-            moveJoysickObj.SetActive(false);
+            moveJoystickObj.SetActive(false);
         }
-        GameObject spriteObj = transform.FindChild("sprintBtn").gameObject;
-        if(spriteObj != null && spriteObj.activeSelf)
+        GameObject sprintObj = transform.FindChild("sprintBtn").gameObject;
+        if(sprintObj != null && sprintObj.activeSelf)
         {
-            spriteObj.SetActive(false);
+            sprintObj.SetActive(false);
         }
     }
 
@@ -342,7 +339,7 @@ public class GameController : MonoBehaviour
             bool isSuccessed = mainCar.sprint();
             if (isSuccessed)
             {
-                spriteCDImg.fillAmount = 1;
+                sprintCDImg.fillAmount = 1;
                 PlaySound.playNormalSound(SoundName.SprintSound);
             }
         }
@@ -373,7 +370,7 @@ public class GameController : MonoBehaviour
         return str;
     }
 
-    private void updateSpriteCD()
+    private void updateSprintCD()
     {
         if (mainCar == null)
         {
@@ -382,13 +379,13 @@ public class GameController : MonoBehaviour
         // A full shade empties over sprintCD seconds. With sprintCD 2 at 60 fps it drops about
         // 0.0083 per frame. If sprintCD is 0 the step becomes Infinity and the fill snaps to 0.
         float decval = Time.deltaTime / mainCar.sprintCD;
-        if (spriteCDImg.fillAmount <= decval)
+        if (sprintCDImg.fillAmount <= decval)
         {
-            spriteCDImg.fillAmount = 0;
+            sprintCDImg.fillAmount = 0;
         }
         else
         {
-            spriteCDImg.fillAmount -= decval;
+            sprintCDImg.fillAmount -= decval;
         }
     }
 
@@ -417,7 +414,7 @@ public class GameController : MonoBehaviour
             return;
         }
         // Only haloDuration 1..3 shows a digit. 0 or anything above 3 hides the image.
-        if (pCar.haloDuration != 0 && pCar.haloDuration <= 3)
+        if (pCar.haloDuration != 0 && pCar.haloDuration <= GameMgr.inst.countDownTime)
         {
             if (!haloCountDownImg.IsActive())
             {
