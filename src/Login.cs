@@ -19,8 +19,8 @@ public class Login : MonoBehaviour {
 		Button startBtn = transform.FindChild("Login/start").GetComponent<Button>();
 		startBtn.onClick.AddListener(onClickStart);
 
-		Button wanjiafkBtnBtn = transform.FindChild("Login/wanjiafkBtn").GetComponent<Button>();
-		wanjiafkBtnBtn.onClick.AddListener(onClickFeedBackBtn);
+		Button feedBackBtn = transform.FindChild("Login/wanjiafkBtn").GetComponent<Button>();
+		feedBackBtn.onClick.AddListener(onClickFeedBackBtn);
 
 		initName();//初始化名字
 	}

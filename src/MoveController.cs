@@ -26,7 +26,7 @@ public class MoveController : MonoBehaviour {
 			if(GameMgr.inst.mainCar == null){
 				return null;
 			}
-			return GameMgr.inst.mainCar.GetComponent<PlayerCar>() as PlayerCar;
+			return GameMgr.inst.mainCar.GetComponent<PlayerCar>();
 		}
 	}
 
@@ -104,8 +104,7 @@ public class MoveController : MonoBehaviour {
 	/// <param name="v">V.</param>
 	float getSpeed(float v)
 	{
-		float speed = v * Time.deltaTime / duration;
-		return speed;
+		return v * Time.deltaTime / duration;
 	}
 
 	float getAngle(MovingJoystick move)
@@ -145,8 +144,7 @@ public class MoveController : MonoBehaviour {
 		if(duration > Time.deltaTime){
 			duration-=Time.deltaTime;
 			Vector3 angleForward = mainCar.transform.localEulerAngles;
-			float value = rotSpeed;
-			angleForward.z+=value;
+			angleForward.z+=rotSpeed;
 			mainCar.transform.localEulerAngles = angleForward;
 		}else{
 			duration = 0;

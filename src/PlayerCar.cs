@@ -12,7 +12,7 @@ public class PlayerCar : Car {
 	[HideInInspector]
 	public int haloDuration = 0;
 
-	float elaspTime = 0;
+	float elapseTime = 0;
 
 	[HideInInspector]
 	public bool isShowGO = false;
@@ -49,10 +49,10 @@ public class PlayerCar : Car {
 		if(haloDuration == 0){
 			return;
 		}
-		elaspTime+=Time.deltaTime;
-		if(elaspTime >= 1)
+		elapseTime+=Time.deltaTime;
+		if(elapseTime >= 1)
 		{
-			elaspTime = 0;
+			elapseTime = 0;
 			// Counts the halo down once per second. GO is shown when it ends; the countdown sound
 			// plays when it reaches countDownTime, 3 seconds left.
 			if(haloDuration <= 1){
