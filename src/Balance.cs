@@ -48,8 +48,7 @@ public class Balance : MonoBehaviour {
         // One entry per car, with IDs from playerSeedID to playerSeedID+maxCar-1; the local player
         // is playerSeedID. Dictionary Add throws on existing keys, so this must run only once.
         for (int i = GameMgr.inst.playerSeedID; i < GameMgr.inst.playerSeedID + GameMgr.inst.maxCar; i++) {
-            ScoreRank scoreRank;
-            scoreRank = new ScoreRank();
+            ScoreRank scoreRank = new ScoreRank();
             scoreRank.playerID = i;
             scoreRank.score = 0;
             this.carKillScore.Add(scoreRank);
@@ -104,9 +103,7 @@ public class Balance : MonoBehaviour {
     /// <param name="playerID">玩家id</param>
     public void addSuicideNum(int playerID) {
         if (this.suicideKillDict.ContainsKey(playerID)) {
-            int num = this.suicideKillDict[playerID];
-            num++;
-            this.suicideKillDict[playerID] = num;
+            this.suicideKillDict[playerID]++;
         } else {
             this.suicideKillDict.Add(playerID, 1);
         }
@@ -141,10 +138,8 @@ public class Balance : MonoBehaviour {
     //获取连续击杀最多的玩家的连续击杀数
     public int getMostContinueNum() {
         int num = 0;
-        int value = 0;
         foreach (KeyValuePair<int, int> current in this.continuedKillDict) {
             if (current.Value >= num) {
-                value = current.Key;
                 num = current.Value;
             }
         }
@@ -167,10 +162,8 @@ public class Balance : MonoBehaviour {
     //获取自杀数最多的玩家的自杀数
     public int getMostSuicideNum() {
         int num = 0;
-        int num2 = 0;
         foreach (KeyValuePair<int, int> current in this.suicideKillDict) {
             if (current.Value >= num) {
-                num2 = current.Key;
                 num = current.Value;
             }
         }

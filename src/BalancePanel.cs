@@ -113,27 +113,27 @@ public class BalancePanel:MonoBehaviour {
 			killimg5.gameObject.SetActive(false);
 		}
 
-		int _killNum = Balance.inst.getPlayerKillNum();
-		int _myRank = Balance.inst.getPlayerRank();
-		int _myKDNum = Balance.inst.getPlayerSuicideNum();
-		int _myKONum = Balance.inst.getPlayerContinueNum();
+		int myKillNum = Balance.inst.getPlayerKillNum();
+		int myRank = Balance.inst.getPlayerRank();
+		int mySuicideNum = Balance.inst.getPlayerSuicideNum();
+		int myContinueNum = Balance.inst.getPlayerContinueNum();
 
 		// The player's row is looked up by playerSeedID, not by a leader index from Balance.
 		name = Global.inst.getCarName(GameMgr.inst.playerSeedID);
-		Text temp1 = transform.FindChild("myselfBG/myNameText").GetComponent<Text>();
-		temp1.text = name;
+		Text myNameText = transform.FindChild("myselfBG/myNameText").GetComponent<Text>();
+		myNameText.text = name;
 
 		playerIndex = GameMgr.inst.carPlayerIDIndex[GameMgr.inst.playerSeedID];
 		Image headImg3 = transform.FindChild("myselfBG/head").GetComponent<Image>();
 		headImg3.sprite = Balance.inst.headImg[playerIndex];
-		Text temp2 = transform.FindChild("myselfBG/konum").GetComponent<Text>();
-		temp2.text = _killNum.ToString();
-		Text temp3 = transform.FindChild("myselfBG/paiming").GetComponent<Text>();
-		temp3.text = _myRank.ToString();
-		Text temp4 = transform.FindChild("myselfBG/suicide").GetComponent<Text>();
-		temp4.text = _myKDNum.ToString();
-		Text temp5 = transform.FindChild("myselfBG/sequenceKO").GetComponent<Text>();
-		temp5.text = _myKONum.ToString();
+		Text killNumText = transform.FindChild("myselfBG/konum").GetComponent<Text>();
+		killNumText.text = myKillNum.ToString();
+		Text rankText = transform.FindChild("myselfBG/paiming").GetComponent<Text>();
+		rankText.text = myRank.ToString();
+		Text suicideText = transform.FindChild("myselfBG/suicide").GetComponent<Text>();
+		suicideText.text = mySuicideNum.ToString();
+		Text continueText = transform.FindChild("myselfBG/sequenceKO").GetComponent<Text>();
+		continueText.text = myContinueNum.ToString();
 
 	}
 	

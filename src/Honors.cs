@@ -30,10 +30,10 @@ public class Honors : MonoBehaviour {
 	/// 加入荣誉版
 	/// </summary>
 	/// <param name="killID">Kill I.</param>
-	/// <param name="killCarIndx">Kill car indx.</param>
+	/// <param name="killCarIndex">Kill car index.</param>
 	/// <param name="beKilledID">Be killed I.</param>
 	/// <param name="beKilledCarIndex">Be killed car index.</param>
-	public void pushHonor(int killID,int killCarIndx,int beKilledID,int beKilledCarIndex)
+	public void pushHonor(int killID,int killCarIndex,int beKilledID,int beKilledCarIndex)
 	{
 		
 		string killName = Global.inst.getCarName(killID);
@@ -46,7 +46,7 @@ public class Honors : MonoBehaviour {
 		beKilledNameText.text = beKilledName;
 		//设置头像
 		Image killHeadImage = honorObj.transform.FindChild("KillImg").GetComponent<Image>();
-		killHeadImage.sprite = getHeadSprite(killCarIndx);
+		killHeadImage.sprite = getHeadSprite(killCarIndex);
 		Image beKilledHeadImage = honorObj.transform.FindChild("BeKilledImg").GetComponent<Image>();
 		beKilledHeadImage.sprite = getHeadSprite(beKilledCarIndex);
 
@@ -73,8 +73,7 @@ public class Honors : MonoBehaviour {
 	{
 		// The car index picks the avatar, so headImgList needs one sprite per car prefab, eight in
 		// total.
-		Sprite sprite = headImgList[index];
-		return sprite;
+		return headImgList[index];
 	}
 	
 
@@ -88,17 +87,17 @@ public class Honors : MonoBehaviour {
 	void updateHonor()
 	{
 		float timeValue = Time.time;
-		List<HonorInfo> removework = new List<HonorInfo>();
+		List<HonorInfo> removeList = new List<HonorInfo>();
 		for (int i=0 ; i< honors.Count; i++) {
 			if(timeValue - honors[i].time > duration){
-				removework.Add(honors[i]);
+				removeList.Add(honors[i]);
 			}
 		}
 
 		// Expired entries are removed first, then the rest are laid out again with no gaps.
-		for (int i=0 ; i< removework.Count; i++) {
+		for (int i=0 ; i< removeList.Count; i++) {
 			for (int j=0 ; j< honors.Count; j++) {
-				if(removework[i].honorObj.Equals(honors[j].honorObj)){
+				if(removeList[i].honorObj.Equals(honors[j].honorObj)){
 					honors[j].honorObj.transform.parent = null;
 					Destroy(honors[j].honorObj);
 					honors.Remove(honors[j]);
@@ -115,7 +114,7 @@ public class Honors : MonoBehaviour {
 	void refreshLayout()
 	{
 		for (int i=0 ; i< honors.Count;i++) {
-			GameObject rect = honors[i].honorObj;
+			GameObject honorObj = honors[i].honorObj;
 			float gap = 20;
 			Image bgImage = honors[i].honorObj.transform.FindChild("BG").GetComponent<Image>();
 			float height = bgImage.preferredHeight + gap;
@@ -124,7 +123,7 @@ public class Honors : MonoBehaviour {
 			float destPos = initPosY - i * height;
 			Vector3 pos = parent.GetComponent<RectTransform>().position;
 			pos.y = destPos;
-			rect.transform.position = pos;
+			honorObj.transform.position = pos;
 
 		}
 	}
