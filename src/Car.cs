@@ -65,7 +65,7 @@ public class Car : MonoBehaviour {
 	private Dictionary<int, float> attackDict = new Dictionary<int, float>();
 	private int resetDir = -1;
 	private List<int> balancePlayer = new List<int>();
-	private float tempMaxSpeed;
+	private float normalMaxSpeed;
 
 	protected PlayerType playerType;
 
@@ -93,7 +93,7 @@ public class Car : MonoBehaviour {
 	// Use this for initialization
 	protected virtual void Start () {
 		headTran = transform.FindChild("head");
-		tempMaxSpeed = maxSpeed;
+		normalMaxSpeed = maxSpeed;
 		carName = Global.inst.getCarName(playerID);
 	}
 
@@ -262,7 +262,7 @@ public class Car : MonoBehaviour {
 				else {
 					lostCtrl = false;
 					rigid.drag = 0;
-					maxSpeed = tempMaxSpeed;
+					maxSpeed = normalMaxSpeed;
 					isDampingStatus = false;
 					isDizzinessStatus = false;
 					// The ramp resumes from the current speed so there is no jump when control
@@ -403,8 +403,8 @@ public class Car : MonoBehaviour {
 		maxSpeed = rigid.velocity.magnitude;
 		if (isDizziness()) {
 			playDizziness();
-			if(maxSpeed < tempMaxSpeed){
-				maxSpeed = tempMaxSpeed;
+			if(maxSpeed < normalMaxSpeed){
+				maxSpeed = normalMaxSpeed;
 			}
 			rotateCar(bounceRotAngle,bounceRotTime);
 			isDizzinessStatus = true;
