@@ -192,7 +192,7 @@ public class EnemyCar : Car
         Vector2 dir = getDir(forward);
         RaycastHit2D hit = System.Array.Find(Physics2D.RaycastAll(transform.position, dir, aiConfig.carDistance, 1 << LayerMask.NameToLayer("CarLayer")), h => !h.transform.Equals(transform));
         // The nearest hit that is not this car's own collider decides.
-        if (hit.transform != null && !hit.transform.Equals(transform))
+        if (hit.transform != null)
         {
             return true;
         }
